@@ -36,7 +36,7 @@ public class EnemyMotionController : MonoBehaviour {
 	private bool stopflag = false;
 	private bool spflag = false;
 
-	public void SetData(int num, string name,float hpvalue, float atkvalue, bool boss)
+	public void SetData(int num, string name,float hpvalue, float atkvalue, bool boss = false)
 	{
 		charanum = num;
 		hpmax = hpvalue;

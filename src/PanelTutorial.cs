@@ -75,7 +75,7 @@ public class PanelTutorial : MonoBehaviour
 				break;
 
 			case "Back":
-				GameObject.Find("PnaleMenu").SendMessage("showPanel",PanelType.MENU);
+				GameObject.Find("PnaleMenu").SendMessage("moveL");
 				break;
 		}
 

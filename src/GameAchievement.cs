@@ -1,0 +1,7 @@
+namespace GameAchievement {
+	/// <summary>
+	/// ForceUpdate's using names this namespace; nothing in it is called yet.
+	/// </summary>
+	internal static class GameAchievementInfo {
+	}
+}

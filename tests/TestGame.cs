@@ -1,0 +1,35 @@
+// Test helpers: each test starts from a fresh engine, a fresh prefs file and the first level.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class TestGame
+{
+	/// <summary>Empties the engine and the game's prefs; optionally saves prefs first; boots the first level.</summary>
+	public static void Boot(Action prefs = null, bool boot = true)
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS", Path.Combine(Path.GetTempPath(), "game-test-" + Environment.ProcessId + ".prefs"));
+		Engine.Reset();
+		PlayerPrefs.DeleteAll();
+		Input.m_animCount = 0;
+		prefs?.Invoke();
+		if (boot) { Engine.Boot(); Engine.Frame(); }
+	}
+
+	/// <summary>Runs typed lines as the start does, and returns what they printed.</summary>
+	public static string Run(params string[] lines)
+	{
+		var old = Console.Out;
+		var w = new StringWriter();
+		Console.SetOut(w);
+		try { foreach (string l in lines) Host.Execute(l); }
+		finally { Console.SetOut(old); }
+		return w.ToString();
+	}
+
+	public static GameObject Find(string path) { return Host.FindShown(path); }
+}
