@@ -36,10 +36,12 @@ public class BaseController : MonoBehaviour {
         "PanelMenu",
         "PanelStage",
         "PanelStageDetail",
+		string.Empty, string.Empty,	// StageShowDialog, StageHideDialog
         "PanelChara",
         "PanelOption",
         "PanelHelp",
         "PanelRecord",
+		string.Empty, string.Empty, string.Empty,	// Brisanex, PHelpPrev, PHelpNext
 		"StaffRoll",
 		"Tutorial",
     };

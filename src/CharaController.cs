@@ -550,7 +550,7 @@ public class CharaController : MonoBehaviour
 
 			if(reborn)
 			{
-                GameObject.Find("Button_Skill" + charaposnum).SendMessage("ChangeHPSlider",1);
+                GameObject.Find("Button_Skill" + charaposnum).SendMessage("ChangeHPSlider",1f);
 			}
 
 			yield return null;

@@ -182,13 +182,14 @@ public class CharaSelectController : LoadResources
 		if(num != 0 && selectpanelnum == num && formationlist[num-1] > 0)
 		{
 			//キャラクター情報削除
+			int charanum = formationlist[num-1];
 			formationlist[selectpanelnum-1] = 0;
 
 			//水着情報変更
-			ChangeSelectCharaButtonController(num);
+			ChangeSelectCharaButtonController(charanum);
 			
 			//キャラ左表示切り替えボタンの変更処理
-			ChangeCharaState(num);
+			ChangeCharaState(charanum);
 			
 			//キャラ左表示側の変更
 			ChangePanelCharacter();

@@ -3,8 +3,8 @@ using UnityEngine;
 public class MakeCharaButton : MonoBehaviour {
 	public GameObject charabuttonPrefab;
 	
-	// Use this for initialization
-	void Start () {
+	// Made in Awake, so the icons stand before CharaSelectController's Start finds them.
+	void Awake () {
 		MakeCharaIconButton();	
 	}
 	

@@ -112,7 +112,7 @@ public class NetworkUtility : MonoBehaviour
 		}
 		
 		// それぞれ絶対URLで定義
-		if(tu == TypeURL.URL_LinkUrl || tu == TypeURL.URL_StorePortalApp)
+		if(tu == TypeURL.URL_LinkUrl || tu == TypeURL.URL_StorePortalApp || tu == TypeURL.URL_StoreMyApp)
 		{
 			return string.Empty + m_urlList[ tu.ToString() ];
 		}
@@ -450,7 +450,7 @@ public class NetworkUtility : MonoBehaviour
 													} catch(Exception e) {}
 												}
 												if(fidPuzzleUp.type == JSONObject.Type.NUMBER)
-													retPuzzle.update = System.DateTime.ParseExact(((int)(fidPuzzleUp.n)).ToString(), "yyyyMMddHHmmss", null);
+													retPuzzle.update = System.DateTime.ParseExact(((long)(fidPuzzleUp.n)).ToString(), "yyyyMMddHHmmss", null);
 												else
 													retPuzzle.update = System.DateTime.ParseExact(fidPuzzleUp.str, "yyyyMMddHHmmss", null);
 												

@@ -28,7 +28,7 @@ public class PanelHelp : PanelBase {
 				// Zero marks each tutorial as not yet seen, so they all show again.
 				PlayerPrefs.SetInt("gameTutorial", 0);
 				PlayerPrefs.SetInt("endressTutorial", 0);
-				PlayerPrefs.SetInt("chaaraTutorial", 0);
+				PlayerPrefs.SetInt("charaTutorial", 0);
 
 				PlayerPrefs.Save();
 				break;

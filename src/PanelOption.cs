@@ -10,10 +10,10 @@ public class PanelOption : PanelBase {
 
 		UISlider[] sliders = m_curPanelGameObject.GetComponentsInChildren<UISlider>();
 		foreach(UISlider slider in sliders){
-			if("sliderBGM".Equals(slider.name)){
+			if("optionSliderBGM".Equals(slider.name)){
 				slider.eventReceiver = this.gameObject;
 				slider.functionName = "OnBgmChanged";
-			}else if("sliderSE".Equals(slider.name)){
+			}else if("optionSliderSE".Equals(slider.name)){
 				slider.eventReceiver = this.gameObject;
 				slider.functionName = "OnSeChanged";
 			}
@@ -49,7 +49,7 @@ public class PanelOption : PanelBase {
 	void OnBgmChanged(float val){
 		// Each slider move writes and saves straight away, so the value lasts even if the app is
 		// closed while the panel is open.
-		PlayerPrefs.SetFloat(Consts.PREF_BGM, val);
+		PlayerPrefs.SetFloat(GlobalGameData.PREFS_BGM_VOLUME, val);
 		PlayerPrefs.Save();
 	}
 
@@ -59,7 +59,7 @@ public class PanelOption : PanelBase {
 	 *  SE音量の変更処理
 	 -----------------------------*/
 	void OnSeChanged(float val){
-		PlayerPrefs.SetFloat(Consts.PREF_SE, val);
+		PlayerPrefs.SetFloat(GlobalGameData.PREFS_SE_VOLUME, val);
 		PlayerPrefs.Save();
 	}	
 }

@@ -76,14 +76,14 @@ public class TutorialController: MonoBehaviour {
 				StartCoroutine(AudioManager.instance.oneshotSEPlay(AudioManager.SETYPE.SE_00_Common00));
 				// Pressing Next on the last page runs the same exit steps as Skip.
 				if(page == pageMax) {
+					if(tempInput){
+						Input.enabled = false;
+					}
 					if(afterCallObject != null){
 						afterCallObject.SendMessage(afterCallMethod, SendMessageOptions.DontRequireReceiver);
 					}
 					if(delite){
 						NonDisplay();
-					}
-					if(tempInput){
-						Input.enabled = false;
 					}
 					Time.timeScale = tempTimeScale;
 					Destroy(this.gameObject);
@@ -129,14 +129,14 @@ public class TutorialController: MonoBehaviour {
 	/// スキップ時の一部例外以外の表示
 	/// </summary>
 	private IEnumerator Skip() {
+			if(tempInput){
+				Input.enabled = false;
+			}
 		if(afterCallObject != null){
 			afterCallObject.SendMessage(afterCallMethod, SendMessageOptions.DontRequireReceiver);
 		}
 			if(delite){
 				NonDisplay();
-			}
-			if(tempInput){
-				Input.enabled = false;
 			}
 			Time.timeScale = tempTimeScale;
 			Destroy(this.gameObject);

@@ -109,7 +109,8 @@ namespace UnityEngine
 			{
 				if (!playing || clip == null) return offset;
 				float t = Math.Max(0f, Time.realtimeSinceStartup - startAt);
-				return loop && clip.length > 0 ? t % clip.length : Math.Min(t, clip.length);
+				// as in Unity, a non-looping clip that has played out is back at 0
+				return loop && clip.length > 0 ? t % clip.length : t < clip.length ? t : 0f;
 			}
 			set { if (playing) startAt = Time.realtimeSinceStartup - value; else offset = value; }
 		}

@@ -76,26 +76,36 @@ namespace UnityEngine
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
 				var ms = t.GetMethods(All | BindingFlags.DeclaredOnly).Where(m => m.Name == name).ToList();
-				var one = ms.FirstOrDefault(m => m.GetParameters().Length == 1 && hasArg && (arg == null ? !m.GetParameters()[0].ParameterType.IsValueType : m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)));
+				var one = ms.FirstOrDefault(m => m.GetParameters().Length == 1 && hasArg && Fits(m.GetParameters()[0].ParameterType, arg));
 				var none = ms.FirstOrDefault(m => m.GetParameters().Length == 0);
 				var m1 = hasArg ? (one ?? none) : (none ?? ms.FirstOrDefault(m => m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(object)));
 				if (m1 != null) return m1;
 			}
 			return null;
 		}
+		/// <summary>An argument reaches a parameter of its type, or a number a parameter of another number type.</summary>
+		static bool Fits(Type p, object arg)
+		{
+			if (arg == null) return !p.IsValueType;
+			return p.IsInstanceOfType(arg) || (p.IsPrimitive && arg.GetType().IsPrimitive && p != typeof(bool) && arg.GetType() != typeof(bool));
+		}
 		internal static object Invoke(MonoBehaviour b, MethodInfo m, object arg)
 		{
 			try
 			{
-				object r = m.Invoke(b, m.GetParameters().Length == 1 ? new[] { arg } : null);
+				Type p = m.GetParameters().Length == 1 ? m.GetParameters()[0].ParameterType : null;
+				if (p != null && p.IsPrimitive && arg != null && !p.IsInstanceOfType(arg)) arg = Convert.ChangeType(arg, p);
+				object r = m.Invoke(b, p != null ? new[] { arg } : null);
 				if (r is IEnumerator it) return StartCoroutine(b, it, m.Name);
 				return r;
 			}
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
 		}
+		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> lifecycle = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 		internal static void Call(MonoBehaviour b, string name)
 		{
-			var m = FindMethod(b.GetType(), name, null, false);
+			var key = new KeyValuePair<Type, string>(b.GetType(), name);
+			if (!lifecycle.TryGetValue(key, out var m)) lifecycle[key] = m = FindMethod(b.GetType(), name, null, false);
 			if (m != null && m.GetParameters().Length == 0) Invoke(b, m, null);
 		}
 		internal static bool SendMessage(GameObject go, string name, object arg, bool hasArg, SendMessageOptions options)

@@ -150,8 +150,8 @@ namespace UnityEngine
 		}
 		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<object, object> map)
 		{
-			var go = new GameObject(src.name, parent != null) { tag = src.tag, activeSelfField = src.activeSelfField, layer = src.layer };
-			if (parent == null) Engine.roots.Add(go); else { go.isPrefab = false; go.transform.parentField = parent; parent.children.Add(go.transform); }
+			var go = new GameObject(src.name, true) { tag = src.tag, activeSelfField = src.activeSelfField, layer = src.layer, isPrefab = false };
+			if (parent == null) Engine.roots.Add(go); else { go.transform.parentField = parent; parent.children.Add(go.transform); }
 			go.transform.localPosition = src.transform.localPosition;
 			go.transform.localRotation = src.transform.localRotation;
 			go.transform.localScale = src.transform.localScale;
