@@ -105,10 +105,10 @@ public static class Host
 		{
 			if (c is Behaviour b && !b.enabled) continue;
 			if (c is AudioSource a) { if (a.isPlaying) sb.Append(" playing=").Append(a.clip.name).Append(" volume=").Append(a.volume.ToString("0.00", Inv)); continue; }
-			foreach (string member in new[] { "text", "spriteName", "sliderValue", "isChecked", "alpha" })
+			foreach (string member in new[] { "text", "spriteName", "sliderValue", "fillAmount", "isChecked", "isEnabled", "alpha" })
 			{
 				object v = Value(c, member);
-				if (v == null || (member == "alpha" && (float)v == 1f)) continue;
+				if (v == null || ((member == "alpha" || member == "fillAmount") && (float)v == 1f) || (member == "isEnabled" && (bool)v)) continue;
 				sb.Append(' ').Append(member == "spriteName" ? "sprite" : member).Append('=');
 				sb.Append(v is float f ? f.ToString("0.00", Inv) : v is string s ? "\"" + s.Replace("\n", "\\n") + "\"" : v.ToString());
 			}

@@ -550,7 +550,7 @@ public class CharaController : MonoBehaviour
 
 			if(reborn)
 			{
-                GameObject.Find("Button_Skill" + charaposnum).SendMessage("ChangeHPSlider",1f);
+                GameObject.Find("Button_Skill" + charaposnum).SendMessage("ChangeHPSlider",1);
 			}
 
 			yield return null;

@@ -741,7 +741,7 @@ public class QuizController : MonoBehaviour {
 		
 		if(ans){
 			StartCoroutine (AudioManager.instance.oneshotSEPlay (AudioManager.SETYPE.SE_04_Correct));
-			SendMessage("ChangeSPGage", 30f, SendMessageOptions.DontRequireReceiver);
+			SendMessage("ChangeSPGage", 30, SendMessageOptions.DontRequireReceiver);
 			float spgage = GetComponent<SPGageController>().getGageplanvalue();
 			// The gauge is read after adding 30; once it reaches 100 the normal attack is skipped
 			// and spmode is set, so DestroyQuizePanel starts the special attack instead of
@@ -778,7 +778,7 @@ public class QuizController : MonoBehaviour {
 		state = QUIZESTATE.non;
 		if(ans){
 			StartCoroutine (AudioManager.instance.oneshotSEPlay (AudioManager.SETYPE.SE_04_Correct));
-			SendMessage("ChangeSPGage", 30f, SendMessageOptions.DontRequireReceiver);
+			SendMessage("ChangeSPGage", 30, SendMessageOptions.DontRequireReceiver);
 		}else{
 			StartCoroutine (AudioManager.instance.oneshotSEPlay (AudioManager.SETYPE.SE_05_Incorrect));
 		}

@@ -130,7 +130,7 @@ public class SPCommandController : MonoBehaviour {
 			if(gageplanvalue <= 0)
 			{
 				//SPパネルを片付けて攻撃開始
-				SendMessage("StartSPAttack", (int)spbootatkcount, SendMessageOptions.DontRequireReceiver);
+				SendMessage("StartSPAttack", spbootatkcount, SendMessageOptions.DontRequireReceiver);
 				DestroySPPanel();
 				// Setting spmode to 0 stops Update and tells any waiting SPMiss not to re-enable
 				// the buttons.

@@ -3,7 +3,6 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -34,7 +33,7 @@ public class BattleTests
 	static GameObject Target(bool answers = true)
 	{
 		var shown = Engine.AllObjects().Where(g => g.activeInHierarchy).ToList();
-		foreach (string t in new[] { answers ? "Button_Ans0" : "", "Button_SP3(Clone)", "command_button_ok", "command_button01", "command_button02", "command_button03" })
+		foreach (string t in new[] { "Button_Ans0", "Button_SP3(Clone)", "command_button_ok", "command_button01", "command_button02", "command_button03" }.Skip(answers ? 0 : 1))
 		{
 			GameObject go = shown.FirstOrDefault(g => g.name == t || g.transform.Find("Background")?.GetComponent<UISprite>()?.spriteName == t);
 			if (go != null) return go;
@@ -42,7 +41,7 @@ public class BattleTests
 		return null;
 	}
 
-	/// <summary>Plays right (answers and SP panels) until done or the game seconds run out; returns the log.</summary>
+	/// <summary>Plays right (answers and SP panels) until done or the seconds of play run out; returns the log.</summary>
 	static string Fight(Func<bool> done, float seconds)
 	{
 		string log = "";

@@ -119,7 +119,7 @@ namespace UnityEngine
 			}
 			if (ext == ".txt" && (type == typeof(Object) || type == typeof(TextAsset)))
 				return new TextAsset { name = Path.GetFileNameWithoutExtension(file), text = File.ReadAllText(file) };
-			// An untyped load gives the asset the file's kind names (the scripts cast it with "as").
+			// Untyped, a placeholder is the asset its extension names (.mat a Material), which the scripts cast with "as".
 			if (type == typeof(Object)) type = ext == ".mat" ? typeof(Material) : ext == ".png" ? typeof(Texture2D) : ext == ".ogg" ? typeof(AudioClip) : type;
 			if (type == typeof(Object) || type == typeof(GameObject) || type.IsAbstract || !typeof(Object).IsAssignableFrom(type)) return null;
 			var asset = (Object)Activator.CreateInstance(type, true);
