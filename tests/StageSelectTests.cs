@@ -98,6 +98,28 @@ public class StageSelectTests
 	}
 
 	[Fact]
+	public void TheBundleUnlocksAllSevenAndRestoreBringsBackOnlyWhatTheStoreHoldsPaid()
+	{
+		try
+		{
+			BillingPlugin.MarkPaidForTest(GlobalGameData.PREFS_CHARGE_EPISODE05);
+			Open();
+			TestGame.Run("tap Restore", "wait 4", "tap restoreStart", "wait 2");
+			Assert.Equal("購入情報を復元しました！", Label("PanelBilling/MessageDialog/label"));
+			Assert.True(GlobalGameData.LoadChargeGame(GlobalGameData.PREFS_CHARGE_EPISODE05));
+			Assert.False(GlobalGameData.LoadChargeGame(GlobalGameData.PREFS_CHARGE_EPISODE04));
+			Assert.Null(TestGame.Find("stage5/lock"));
+
+			BillingPlugin.MarkPaidForTest(GlobalGameData.PREFS_CHARGE_EPISODEPACK01);
+			TestGame.Run("tap PanelBilling/MessageDialog/ok", "wait 1", "tap AllStageCharge", "wait 4", "tap buy", "wait 2");
+			Assert.Equal("購入が完了しました！", Label("PanelBilling/MessageDialog/label"));
+			Assert.All(Enumerable.Range(2, 7), i => Assert.Null(TestGame.Find("stage" + i + "/lock")));
+			Assert.True(GlobalGameData.LoadChargeGame(GlobalGameData.PREFS_CHARGE_EPISODE08));
+		}
+		finally { BillingPlugin.ResetForTest(); }
+	}
+
+	[Fact]
 	public void ReturningFromAGameReopensTheEpisodeAndReviewOpensTheStoreLink()
 	{
 		using var portal = Portal.PortalServer.Start(0);
