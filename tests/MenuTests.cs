@@ -163,49 +163,37 @@ public class MenuTests
 	[Fact]
 	public void RecordTabShowsTheBestScoresAsDigitsAndSendsTheHighScore()
 	{
-		string host = WWW.HostOverride;
-		using var portal = Portal.PortalServer.Start(0);
-		WWW.HostOverride = portal.Host;
-		try
-		{
-			Open(() => { foreach (int s in new[] { 42, 123456, 7890 }) GlobalGameData.SaveRanking(new GlobalGameData.PrefsScoreData(s)); });
-			TestGame.Run("tap menuBtnRecord", "wait 1");
-			Assert.Equal(new[] { "123456", "7890", "42" }, new[] { "HighScore1st", "HighScore2st", "HighScore3st" }.Select(Digits));
-			Assert.Equal("ハイスコア(1st)送信状況:未送信", Label("Panel02/LoginStatus"));
+		using var portal = new TestPortal();
+		Open(() => { foreach (int s in new[] { 42, 123456, 7890 }) GlobalGameData.SaveRanking(new GlobalGameData.PrefsScoreData(s)); });
+		TestGame.Run("tap menuBtnRecord", "wait 1");
+		Assert.Equal(new[] { "123456", "7890", "42" }, new[] { "HighScore1st", "HighScore2st", "HighScore3st" }.Select(Digits));
+		Assert.Equal("ハイスコア(1st)送信状況:未送信", Label("Panel02/LoginStatus"));
 
-			TestGame.Run("tap RecordBtnHiScore", "wait 1", "tap HiScoreBtnTransmission", "wait 1");
-			Assert.Equal(new[] { 123456 }, portal.Scores);
-			Assert.Equal("ハイスコア(1st)送信状況:送信済", Label("Panel02/LoginStatus"));
-			Assert.Equal("ハイスコアを送信しました", Label("TransmissionPanel/label"));
-			TestGame.Run("tap CancelButton", "tap Panel02/RecordBtnBack", "wait 1");
-			Assert.Null(TestGame.Find("TransmissionPanel"));
-			Assert.Equal(0f, TestGame.Find("Panel01").transform.localPosition.x);
-		}
-		finally { WWW.HostOverride = host; }
+		TestGame.Run("tap RecordBtnHiScore", "wait 1", "tap HiScoreBtnTransmission", "wait 1");
+		Assert.Equal(new[] { 123456 }, portal.Server.Scores);
+		Assert.Equal("ハイスコア(1st)送信状況:送信済", Label("Panel02/LoginStatus"));
+		Assert.Equal("ハイスコアを送信しました", Label("TransmissionPanel/label"));
+		TestGame.Run("tap CancelButton", "tap Panel02/RecordBtnBack", "wait 1");
+		Assert.Null(TestGame.Find("TransmissionPanel"));
+		Assert.Equal(0f, TestGame.Find("Panel01").transform.localPosition.x);
 	}
 
 	[Fact]
 	public void TrophyViewShowsWonTrophiesAndNewMarksClearsTheMarksAndSendsTheTrophies()
 	{
-		string host = WWW.HostOverride;
-		using var portal = Portal.PortalServer.Start(0);
-		WWW.HostOverride = portal.Host;
-		try
-		{
-			Open(() => { GlobalGameData.SaveTrophy("Trophy01", true); GlobalGameData.SaveTrophy("Trophy12", true); GlobalGameData.SaveDrawNewTrophy("Trophy12", true); });
-			TestGame.Run("tap menuBtnRecord", "wait 1", "tap RecordBtnTrophy", "wait 1");
-			string[] Shown() { return TestGame.Find("Trophy").GetComponentsInChildren<Transform>().Skip(1).Select(t => t.name).ToArray(); }
-			Assert.Equal(new[] { "cover01", "cover12", "new12" }, Shown());
-			Assert.False(GlobalGameData.LoadDrawNewTrophy("Trophy12"));
+		using var portal = new TestPortal();
+		Open(() => { GlobalGameData.SaveTrophy("Trophy01", true); GlobalGameData.SaveTrophy("Trophy12", true); GlobalGameData.SaveDrawNewTrophy("Trophy12", true); });
+		TestGame.Run("tap menuBtnRecord", "wait 1", "tap RecordBtnTrophy", "wait 1");
+		string[] Shown() { return TestGame.Find("Trophy").GetComponentsInChildren<Transform>().Skip(1).Select(t => t.name).ToArray(); }
+		Assert.Equal(new[] { "cover01", "cover12", "new12" }, Shown());
+		Assert.False(GlobalGameData.LoadDrawNewTrophy("Trophy12"));
 
-			TestGame.Run("tap TrophyBtnTransmission", "wait 1");
-			Assert.Equal(new[] { 1, 12 }, portal.Trophies);
-			Assert.Equal("トロフィー送信状況:送信済", Label("Panel03_Android/LoginStatus"));
+		TestGame.Run("tap TrophyBtnTransmission", "wait 1");
+		Assert.Equal(new[] { 1, 12 }, portal.Server.Trophies);
+		Assert.Equal("トロフィー送信状況:送信済", Label("Panel03_Android/LoginStatus"));
 
-			TestGame.Run("tap CancelButton", "key Escape", "wait 1", "tap menuBtnRecord", "wait 1");
-			Assert.Equal(new[] { "cover01", "cover12" }, Shown());
-		}
-		finally { WWW.HostOverride = host; }
+		TestGame.Run("tap CancelButton", "key Escape", "wait 1", "tap menuBtnRecord", "wait 1");
+		Assert.Equal(new[] { "cover01", "cover12" }, Shown());
 	}
 
 	[Fact]

@@ -9,11 +9,9 @@ using Xunit;
 
 public class PortalTests : IDisposable
 {
-	readonly string oldHost = WWW.HostOverride;
-	readonly Portal.PortalServer portal = Portal.PortalServer.Start(0);
+	readonly TestPortal portal = new TestPortal();
 
-	public PortalTests() { WWW.HostOverride = portal.Host; }
-	public void Dispose() { WWW.HostOverride = oldHost; portal.Dispose(); }
+	public void Dispose() { portal.Dispose(); }
 
 	// A second start: Logo goes on to Title by itself; after the fade and the slide-in.
 	static void ToTitle()
@@ -158,7 +156,7 @@ public class PortalTests : IDisposable
 	[Fact]
 	public void AnUnavailablePortalShowsTheNoticeAndATapTakesItDown()
 	{
-		portal.Unavailable = true;
+		portal.Server.Unavailable = true;
 		ToTitle();
 		Assert.Null(TestGame.Find("button_AdMob"));
 		Assert.NotNull(TestGame.Find("PanelTitle(Clone)/ServiceUnavailable"));

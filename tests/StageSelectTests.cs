@@ -122,26 +122,20 @@ public class StageSelectTests
 	[Fact]
 	public void ReturningFromAGameReopensTheEpisodeAndReviewOpensTheStoreLink()
 	{
-		using var portal = Portal.PortalServer.Start(0);
-		string host = WWW.HostOverride;
-		WWW.HostOverride = portal.Host;
-		try
+		using var portal = new TestPortal();
+		Open(() =>
 		{
-			Open(() =>
-			{
-				PlayerPrefs.SetInt("FirstPlay", 1);
-				PlayerPrefs.SetInt(GlobalGameData.PREFS_INVOKER_EPISODE_SELECT_NAME, 1);
-				PlayerPrefs.SetInt(GlobalGameData.PREFS_CHARGE_EPISODE02, 1);
-				GlobalGameData.SaveEpisodeNum(2);
-			});
-			Assert.Equal("name_ep02", Sprite("Center/StageLogo"));
-			Assert.Equal("epsode_03", Sprite("stageSprtStageName"));
-			Assert.NotNull(TestGame.Find("AppReview"));
-			Assert.Contains("OpenURL " + Portal.PortalServer.StoreUrl, TestGame.Run("tap StartReview", "wait 1"));
-			Assert.Null(TestGame.Find("AppReview"));
-			Assert.Equal(1, PlayerPrefs.GetInt("AppReview"));
-		}
-		finally { WWW.HostOverride = host; }
+			PlayerPrefs.SetInt("FirstPlay", 1);
+			PlayerPrefs.SetInt(GlobalGameData.PREFS_INVOKER_EPISODE_SELECT_NAME, 1);
+			PlayerPrefs.SetInt(GlobalGameData.PREFS_CHARGE_EPISODE02, 1);
+			GlobalGameData.SaveEpisodeNum(2);
+		});
+		Assert.Equal("name_ep02", Sprite("Center/StageLogo"));
+		Assert.Equal("epsode_03", Sprite("stageSprtStageName"));
+		Assert.NotNull(TestGame.Find("AppReview"));
+		Assert.Contains("OpenURL " + Portal.PortalServer.StoreUrl, TestGame.Run("tap StartReview", "wait 1"));
+		Assert.Null(TestGame.Find("AppReview"));
+		Assert.Equal(1, PlayerPrefs.GetInt("AppReview"));
 	}
 
 	[Theory]

@@ -33,3 +33,12 @@ public static class TestGame
 
 	public static GameObject Find(string path) { return Host.FindShown(path); }
 }
+
+/// <summary>The portal stand-in on a free port, with the game's portal host pointed at it until disposed.</summary>
+public sealed class TestPortal : IDisposable
+{
+	readonly string host = WWW.HostOverride;
+	public readonly Portal.PortalServer Server = Portal.PortalServer.Start(0);
+	public TestPortal() { WWW.HostOverride = Server.Host; }
+	public void Dispose() { WWW.HostOverride = host; Server.Dispose(); }
+}
