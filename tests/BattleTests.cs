@@ -11,7 +11,7 @@ public class BattleTests
 	/// <summary>Boots with the battle tutorials closed, saves what the stage dialog saves, and loads the level.</summary>
 	static string Play(int episode, int stage, string mode, bool endless = false, string level = "Game", string wait = "wait 0.5")
 	{
-		TestGame.Boot(() =>
+		TestGame.Load(level, () =>
 		{
 			PlayerPrefs.SetInt("gameTutorial", 1);
 			PlayerPrefs.SetInt("endressTutorial", 1);
@@ -19,10 +19,8 @@ public class BattleTests
 			GlobalGameData.SaveStageNum(stage);
 			GlobalGameData.SaveQuizModeNum(mode);
 			GlobalGameData.SaveEndressMode(endless);
+			UnityEngine.Random.seed = 1;
 		});
-		UnityEngine.Random.seed = 1;
-		Engine.LoadLevelNow(level);
-		Input.m_animCount = 0;	// the logo level's input lock, which the logo lifts when it goes on
 		return TestGame.Run(wait);
 	}
 

@@ -10,8 +10,7 @@ public class CharaSelectTests : IDisposable
 
 	static void Open(Action prefs = null)
 	{
-		TestGame.Boot(() => { PlayerPrefs.SetInt("charaTutorial", 1); PlayerPrefs.SetInt("menuTutorial", 1); prefs?.Invoke(); });
-		Engine.LoadLevelNow("CharaSelect");
+		TestGame.Load("CharaSelect", () => { PlayerPrefs.SetInt("charaTutorial", 1); PlayerPrefs.SetInt("menuTutorial", 1); prefs?.Invoke(); });
 		TestGame.Run("wait 1");
 	}
 	static string Sprites(params string[] paths) { return string.Join(",", paths.Select(p => TestGame.Find(p).GetComponent<UISprite>().spriteName)); }

@@ -17,11 +17,7 @@ public class MenuTests
 	{
 		TestGame.Boot(() => { if (tutorialSeen) PlayerPrefs.SetInt("menuTutorial", 1); prefs?.Invoke(); }, false);
 		if (before != null) { before(); Engine.Frame(); }
-		var old = Console.Out;
-		var w = new StringWriter();
-		Console.SetOut(w);
-		try { Engine.Boot(); Engine.LoadLevelNow("MainScene"); loaded?.Invoke(); } finally { Console.SetOut(old); }
-		return w + TestGame.Run("wait 1");
+		return TestGame.Capture(() => { Engine.Boot(); Engine.LoadLevelNow("MainScene"); loaded?.Invoke(); }) + TestGame.Run("wait 1");
 	}
 	static string Sprite(string path) { return TestGame.Find(path).GetComponent<UISprite>().spriteName; }
 	static string Label(string path) { return TestGame.Find(path).GetComponent<UILabel>().text; }

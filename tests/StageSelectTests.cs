@@ -10,17 +10,12 @@ public class StageSelectTests
 	/// <summary>Boots with the episode tutorial closed and the restore warning seen, then loads the level.</summary>
 	static string Open(Action prefs = null, string level = "StageSelect")
 	{
-		TestGame.Boot(() =>
+		return TestGame.Load(level, () =>
 		{
 			PlayerPrefs.SetInt("episodeTutorial", 1);
 			PlayerPrefs.SetInt("WarningRestore", 1);
 			prefs?.Invoke();
-		});
-		var old = Console.Out;
-		var w = new System.IO.StringWriter();
-		Console.SetOut(w);
-		try { Engine.LoadLevelNow(level); } finally { Console.SetOut(old); }
-		return w + TestGame.Run("wait 2");
+		}) + TestGame.Run("wait 2");
 	}
 
 	/// <summary>"1" for each enabled stage button of Center's easy, normal and hard rows.</summary>

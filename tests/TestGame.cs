@@ -20,13 +20,23 @@ public static class TestGame
 		if (boot) { Engine.Boot(); Engine.Frame(); }
 	}
 
+	/// <summary>Fresh prefs (optionally saved first), the first level's lasting objects, then the given level at
+	/// once, as a load from another level leaves them; returns what the load printed.</summary>
+	public static string Load(string level, Action prefs = null)
+	{
+		Boot(prefs, false);
+		return Capture(() => { Engine.Boot(); Engine.LoadLevelNow(level); });
+	}
+
 	/// <summary>Runs typed lines as the start does, and returns what they printed.</summary>
-	public static string Run(params string[] lines)
+	public static string Run(params string[] lines) { return Capture(() => { foreach (string l in lines) Host.Execute(l); }); }
+
+	public static string Capture(Action run)
 	{
 		var old = Console.Out;
 		var w = new StringWriter();
 		Console.SetOut(w);
-		try { foreach (string l in lines) Host.Execute(l); }
+		try { run(); }
 		finally { Console.SetOut(old); }
 		return w.ToString();
 	}
