@@ -199,8 +199,7 @@ namespace UnityEngine
 		{
 			var m = Engine.FindMethod(GetType(), methodName, value, value != null);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			var it = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
-			return Engine.StartCoroutine(this, it, methodName);
+			return Engine.Invoke(this, m, value) as Coroutine;
 		}
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
