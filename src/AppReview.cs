@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Lets an instance be tested directly as a condition; true whenever the reference is non-null.
@@ -45,12 +46,12 @@ public class AppReview : MonoBehaviour {
 		// Hidden only while an earlier showing is recorded and under ten days have passed since
 		// the stored start time.
 		if(PlayerPrefs.GetInt(showReview) == 1 && 
-		   (DateTime.Now - DateTime.Parse(PlayerPrefs.GetString(startingTime))).TotalSeconds < nextViewSeconds){
+		   (DateTime.Now - DateTime.Parse(PlayerPrefs.GetString(startingTime), CultureInfo.InvariantCulture)).TotalSeconds < nextViewSeconds){
 			gameObject.SetActive(false);
 			return;
 		}
 		//表示していないので設定する
-		PlayerPrefs.SetString (startingTime,DateTime.Now.ToString ());
+		PlayerPrefs.SetString (startingTime,DateTime.Now.ToString (CultureInfo.InvariantCulture));
 		PlayerPrefs.SetInt (showReview,1);
 		PlayerPrefs.Save();
 		//表示する
@@ -76,7 +77,7 @@ public class AppReview : MonoBehaviour {
 		//あとでやる
 		case "NotYetReview":
 			//スタート時間から計算しているので再度設定する
-			PlayerPrefs.SetString (startingTime,DateTime.Now.ToString ());
+			PlayerPrefs.SetString (startingTime,DateTime.Now.ToString (CultureInfo.InvariantCulture));
 			PlayerPrefs.Save();
 			gameObject.SetActive (false);		//表示しない
 			break;

@@ -156,6 +156,10 @@ public class AttackController : MonoBehaviour
 
 	IEnumerator DamageEnemyNomalAttack()
 	{
+		// The bands are kept as they were at the attack, so an attack started during the wait does
+		// not change this hit.
+		float[] e_damages = (float[])this.e_damages.Clone ();
+
 		// Damage lands 0.8 seconds after the attack motion starts, and positions are read again at
 		// that time.
 		yield return new WaitForSeconds (0.8f);
@@ -266,6 +270,9 @@ public class AttackController : MonoBehaviour
 
 	IEnumerator DamagePlayerNomalAttack()
 	{
+		// Kept as they were at the attack, as in DamageEnemyNomalAttack.
+		float[] damages = (float[])this.damages.Clone ();
+
 		yield return new WaitForSeconds (0.8f);
 
 		float frontposx = posscript.GetPosX_FrontEnemy ();
@@ -525,7 +532,13 @@ public class AttackController : MonoBehaviour
 
 		for (int i = 0; i < enemyobjs.Count; i++) {
 			var script = enemyobjs [i].transform.GetComponent<EnemyMotionController> ();
-			script.EffectKnockBack ();
+			// Only an enemy in a band that deals damage is knocked back: below 230 units band 0,
+			// then one band each 80 units.
+			float distance = enemyobjs [i].transform.localPosition.x - frontplayerposx;
+			int band = distance < 230 ? 0 : (int)((distance - 150) / 80);
+			if (band < e_damages.Length && e_damages [band] > 0f) {
+				script.EffectKnockBack ();
+			}
 		}
 
 		yield return new WaitForSeconds (0.1f);

@@ -152,6 +152,10 @@ public class AudioManager : MonoBehaviour
             yield break;
         }
        
+        // A loop-point intro still playing is stopped and cleared, so it neither sounds over this
+        // track nor makes a later request for it look already playing.
+        BGMSource[(int)LoopType.Intro].Stop();
+        BGMSource[(int)LoopType.Intro].clip = null;
         BGMSource[(int)LoopType.Loop].clip = BGMDic[type];
         BGMSource[(int)LoopType.Loop].volume = BGMVolume;
         BGMSource[(int)LoopType.Loop].Play();

@@ -109,9 +109,9 @@ public class BaseMotionController : MonoBehaviour {
 		}else{
 			spritescript = gameObject.GetComponent<UISprite>();
 		}
-		// Both coroutines keep running while alpha is above 0.01; each pass lowers it by 0.01, so
+		// Both coroutines keep running while alpha is above 0; each pass lowers it by 0.01, so
 		// from 1 it takes about 100 passes, roughly one second.
-		while(spritescript.color.a>0.01){
+		while(spritescript.color.a>0){
 			float alpha = spritescript.color.a - 0.01f;
 			if(alpha < 0){
 				alpha = 0;

@@ -90,8 +90,8 @@ public class CameraController : MonoBehaviour
 
     private void SetCamZoom(float zoomOutRate)
     {
-        // Truncates to two decimals toward zero, e.g. 0.379 becomes 0.37.
-        zoomOutRate = ((int)(zoomOutRate * 100)) / 100f;                //カメラズームがどこまで動けるか
+        // Rounds to two decimals, e.g. 0.379 becomes 0.38 and 0.371 becomes 0.37, alike both ways.
+        zoomOutRate = Mathf.Round(zoomOutRate * 100) / 100f;                //カメラズームがどこまで動けるか
         zoomRate = zoomOutRate;
         camera_player.orthographicSize = CalcCamSize();                 //CalcCamSizeに値渡し
 

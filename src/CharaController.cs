@@ -383,7 +383,8 @@ public class CharaController : MonoBehaviour
 
         bool isFinish = false;
 
-        for(int i = 0; i < playerobjs.Count - 1; i++)
+        // From the end, so a removal does not skip the ally after it.
+        for(int i = playerobjs.Count - 1; i >= 0; i--)
         {
             PlayerMotionController player = playerobjs[i].transform.GetComponent<PlayerMotionController>();
             if(!player.CheckAlive())

@@ -104,6 +104,8 @@ public class Fade : MonoBehaviour
 		if (bChange)
 		{
 			m_alphaChange = 1.0f;
+			// A fade out may have turned the cover off, so it is turned on again.
+			this.m_gameObj.SetActive(true);
 		}
 		else
 		{

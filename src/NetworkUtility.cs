@@ -61,7 +61,7 @@ public class NetworkUtility : MonoBehaviour
 	//! パッケージ名
 	private static string	m_pkgName		= "com.elrira.spmoja008";
 	//! JAVAリンクを暗黙で使用しているメソッドで活用。メソッドは使用されている関数を参照のこと
-	private static string	m_urlRoot		= "http://portal.example";
+	private static string	m_urlRoot		= "https://portal.example";
 	//! 各対応URL
 	private static Dictionary<string, string> m_urlList;
 	
@@ -312,7 +312,11 @@ public class NetworkUtility : MonoBehaviour
 						JSONObject fidLinkImage		= json.GetField("admob_image_url");
 						
 						// まともなデータなら
-						if(	fidID.type			== JSONObject.Type.NUMBER	&&
+						if(fidID == null || fidURL == null || fidLinkImage == null)
+						{
+							// 欠けたデータは空のまま
+						}
+						else if(	fidID.type			== JSONObject.Type.NUMBER	&&
 							fidURL.type			== JSONObject.Type.STRING	&&
 							fidLinkImage.type	== JSONObject.Type.STRING	)
 						{
@@ -459,7 +463,7 @@ public class NetworkUtility : MonoBehaviour
 												foreach(JSONObject achieveTextJson in fidPuzzleTextList.list)
 												{
 													JSONObject fidAchieveText = achieveTextJson.GetField("achieve_text");
-													if(fidAchieveText.type == JSONObject.Type.STRING)
+													if(fidAchieveText != null && fidAchieveText.type == JSONObject.Type.STRING)
 													{
 														retPuzzle.achieveText[achieveTextIndex] = fidAchieveText.str;
 													}
@@ -769,6 +773,8 @@ public class NetworkUtility : MonoBehaviour
 			AndroidJavaClass pkg_Player = new AndroidJavaClass(m_pkgName + ".PkgCtrl");
 			string ret = pkg_Player.CallStatic<string>("GetAndroidID", context_obj);
 			context_obj.Dispose();
+			pkg_Player.Dispose();
+			cls_UnityPlayer.Dispose();
 			return string.Empty + ret;
 		}
 		
@@ -789,6 +795,8 @@ public class NetworkUtility : MonoBehaviour
 		AndroidJavaClass pkg_Player = new AndroidJavaClass(m_pkgName + ".PkgCtrl");
 		string ret =  pkg_Player.CallStatic<string>("GetAppVer", context_obj);
 		context_obj.Dispose();
+		pkg_Player.Dispose();
+		cls_UnityPlayer.Dispose();
 		return ret;
 	}
 	
@@ -802,6 +810,8 @@ public class NetworkUtility : MonoBehaviour
 		string ret =  pkg_Player.CallStatic<string>("GetSpmojaHashID", context_obj);
 		
 		context_obj.Dispose();
+		pkg_Player.Dispose();
+		cls_UnityPlayer.Dispose();
 		return ret;
 	}
 	
@@ -815,6 +825,8 @@ public class NetworkUtility : MonoBehaviour
 		pkg_Player.CallStatic("SetSpmojaHashID", context_obj, str);
 		
 		context_obj.Dispose();
+		pkg_Player.Dispose();
+		cls_UnityPlayer.Dispose();
 	}
 	
 	// PF付与のハッシュIDを返す
@@ -827,6 +839,8 @@ public class NetworkUtility : MonoBehaviour
 		string ret =  pkg_Player.CallStatic<string>("GetAccountName", context_obj);
 		
 		context_obj.Dispose();
+		pkg_Player.Dispose();
+		cls_UnityPlayer.Dispose();
 		return ret;
 	}
 	
@@ -961,6 +975,8 @@ public class NetworkUtility : MonoBehaviour
 		AndroidJavaClass pkg_Player = new AndroidJavaClass(m_pkgName + ".PkgCtrl");
 		int ret =  pkg_Player.CallStatic<int>("GetAppVerCode", context_obj);
 		context_obj.Dispose();
+		pkg_Player.Dispose();
+		cls_UnityPlayer.Dispose();
 		return ret;
 	}
 	#endregion
@@ -980,7 +996,7 @@ public class NetworkUtility : MonoBehaviour
 		temp.Add(TypeURL.URL_GameScoreSend.ToString(), 				"/appi/game/game_score_send.php");
 		temp.Add(TypeURL.URL_InputCoordinationCode.ToString(), 		"/link_appli/link_appli_input.php");
 		
-		temp.Add(TypeURL.URL_LinkUrl.ToString(), 					"http://portal.example/appi/env_switch.php");
+		temp.Add(TypeURL.URL_LinkUrl.ToString(), 					"https://portal.example/appi/env_switch.php");
 		temp.Add(TypeURL.URL_StoreMyApp.ToString(), 				"market://details?id=jp.co.cytalor.DORBEVAN0139");
 		temp.Add(TypeURL.URL_StorePortalApp.ToString(), 			"market://details?id=com.elrira.spmoja001");
 		temp.Add(TypeURL.URL_UserPolicy.ToString(), 				"/terms/terms_list.php?id=26");

@@ -684,9 +684,12 @@ public class PanelMenu : PanelBase {
 
 	/// <summary>
 	/// Slides the current tab off to the right, destroys it and sets the index back to 0, which
-	/// means the top menu with no tab open.
+	/// means the top menu with no tab open. Input is off until then.
 	/// </summary>
 	public IEnumerator moveL () {
+		//アニメーション中、ユーザ操作を無効化
+		Input.enabled = false;
+
 		// 戻った際の場所を変更
 		TweenPosition tpc = m_curTab.AddComponent<TweenPosition>();
 
@@ -722,6 +725,7 @@ public class PanelMenu : PanelBase {
 	
 		// Index 0 is no tab, so any tab can be opened again afterwards.
 		m_curTabIdx = 0;
+		Input.enabled = true;
 		yield return 0;
 	}
 	

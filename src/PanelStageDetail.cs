@@ -118,7 +118,7 @@ public class PanelStageDetail : MonoBehaviour
 		// 矢印キー
 		if (Input.GetKeyDown(KeyCode.RightArrow) && (page + 1 < pageMax)) {
 			// page + 1 < pageMax keeps paging within the unlocked episodes; pageMax counts
-			// unlocked episodes once StartFlick has run.
+			// unlocked episodes once ChangeLogo or StartFlick has run.
 			StartCoroutine(NextPage());
 		}
 
@@ -310,9 +310,9 @@ public class PanelStageDetail : MonoBehaviour
 
 		if (0 < page) {
 			// Left
-			SLranks = GetStageRank(GetEpisodeName(page + 0, "Easy"), SLranks);
-			SNranks = GetStageRank(GetEpisodeName(page + 0, "Normal"), SNranks);
-			SHranks = GetStageRank(GetEpisodeName(page + 0, "Hard"), SHranks);
+			SLranks = GetStageRank(GetEpisodeName(enable[page - 1], "Easy"), SLranks);
+			SNranks = GetStageRank(GetEpisodeName(enable[page - 1], "Normal"), SNranks);
+			SHranks = GetStageRank(GetEpisodeName(enable[page - 1], "Hard"), SHranks);
 			SetRank(leftEasy, SLranks, "easy");
 			SetRank(leftNormal, SNranks, "nomal");
 			SetRank(leftHard, SHranks, "hard");
@@ -436,13 +436,13 @@ public class PanelStageDetail : MonoBehaviour
 		UISprite[] rightSNranks = rightNormal.transform.GetComponentsInChildren<UISprite>();
 		UISprite[] rightSHranks = rightHard.transform.GetComponentsInChildren<UISprite>();
 
-		// Right is only refreshed while another episode follows; otherwise it keeps its previous
-		// sprites.
-		if (page + 2 < m_stageName.Length) {
+		// Right shows the episode after Center's, as ChangeLogo's right logo does, and is only
+		// refreshed while another episode follows; otherwise it keeps its previous sprites.
+		if (centerPage + 1 < m_stageName.Length) {
 			// Right
-			SLranks = GetStageRank(GetEpisodeName(page + 2, "Easy"), SLranks);
-			SNranks = GetStageRank(GetEpisodeName(page + 2, "Normal"), SNranks);
-			SHranks = GetStageRank(GetEpisodeName(page + 2, "Hard"), SHranks);
+			SLranks = GetStageRank(GetEpisodeName(centerPage + 2, "Easy"), SLranks);
+			SNranks = GetStageRank(GetEpisodeName(centerPage + 2, "Normal"), SNranks);
+			SHranks = GetStageRank(GetEpisodeName(centerPage + 2, "Hard"), SHranks);
 			SetRank(rightEasy, SLranks, "easy");
 			SetRank(rightNormal, SNranks, "nomal");
 			SetRank(rightHard, SHranks, "hard");
@@ -554,6 +554,10 @@ public class PanelStageDetail : MonoBehaviour
 				}
 			}
 		}
+		// The same table and page count as StartFlick's, so paging by arrow key keeps to the
+		// unlocked episodes before any touch.
+		enable = tStageID;
+		pageMax = tPage;
 
 		// Of Left
 		if (0 < page) {

@@ -547,9 +547,8 @@ public class QuizController : MonoBehaviour {
 		//ボス勝負を始める音
 		StartCoroutine (AudioManager.instance.oneshotSEPlay (AudioManager.SETYPE.SE_06_StartButtle));
 		
-		// stop keeps Update from timing or starting another quiz during the boss intro. The state
-		// is never set to boss in this method, so the answer timer in Update does not run for a
-		// boss quiz.
+		// stop keeps Update from timing or starting another quiz during the boss intro; the state
+		// becomes boss once the answers show.
 		state = QUIZESTATE.stop;
 		StopMotionAllCharacter();
 		//ボスクイズの出題用コメント取得
@@ -677,6 +676,7 @@ public class QuizController : MonoBehaviour {
 		anscontroller.SetState(false,true);
 		//------------------------------------------------
 		timerObj.SetActive(true);
+		state = QUIZESTATE.boss;
 
         if (time == null)
         {
@@ -730,11 +730,11 @@ public class QuizController : MonoBehaviour {
 		// second tap cannot score the same question twice. Answers that come in between quizzes or
 		// during the special attack are dropped.
 		Input.enabled = false;
-		atkFlag = true;
 		if(state == QUIZESTATE.non || state == QUIZESTATE.sp){
 			Input.enabled = true;
 			return;
 		}
+		atkFlag = true;
 		anscount ++;
 		StartCoroutine(MakeMark(ans));
 		ChangeScoreData(ans);

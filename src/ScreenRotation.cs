@@ -26,6 +26,8 @@ public class ScreenRotation : MonoBehaviour
 		AndroidJavaClass pkgPlugin = new AndroidJavaClass(m_pkgName + ".PkgCtrl");
         int ret					 	 = pkgPlugin.CallStatic<int>("GetScreenRotation", currentActivity);
 		currentActivity.Dispose();
+		pkgPlugin.Dispose();
+		player.Dispose();
 		
 		return ret;
 	}

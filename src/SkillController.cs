@@ -258,7 +258,7 @@ public class SkillController : MonoBehaviour {
 				//skillDatalist
 				string[] words = csvlines[(skilllist[i].charanum)].Split(new char[]{','},System.StringSplitOptions.RemoveEmptyEntries);
 				if( int.Parse(words[0]) != skilllist[i].charanum){
-					for (int k = 0; k < csvlines.Length; k++) {
+					for (int k = 1; k < csvlines.Length; k++) {
 						words = csvlines[k].Split(new char[]{','},System.StringSplitOptions.RemoveEmptyEntries);
 						if(int.Parse(words[0]) == skilllist[i].charanum){
 							break;

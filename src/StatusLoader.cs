@@ -351,7 +351,7 @@ public class StatusLoader : MonoBehaviour {
 				// logged.
 				string[] words = csvlines[(playercharanum[i])].Split(new char[]{','},System.StringSplitOptions.RemoveEmptyEntries);
 				if( int.Parse(words[0]) != playercharanum[i] ){
-					for (int k = 0; k < csvlines.Length; k++) {
+					for (int k = 1; k < csvlines.Length; k++) {
 						words = csvlines[k].Split(new char[]{','},System.StringSplitOptions.RemoveEmptyEntries);
 						if(int.Parse(words[0]) == playercharanum[i]){
 							break;

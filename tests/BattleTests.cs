@@ -1,6 +1,7 @@
 // Battle (jobs 13 to 16 and TimerController of 19): LoadGame, Game and Result with the quiz and character panels,
 // driven by typed lines as the start drives them; then the rules the battle rests on.
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -138,6 +139,22 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void TheReplayScriptHidesThePauseWindowSoTheNextPauseShowsIt()
+	{
+		Play(1, 1, "easy");
+		TestGame.Run("wait 1.5", "tap Button_Pause");
+		GameObject replay = new GameObject("Replay");
+		replay.transform.parent = TestGame.Find("PauseWindow").transform;
+		replay.AddComponent<Button_ReplayController>().SendMessage("OnClick");
+		TestGame.Run("wait 0.5");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Null(TestGame.Find("PauseWindow"));
+		TestGame.Run("key Escape");
+		Assert.NotNull(TestGame.Find("PauseWindow/Check"));
+		Assert.Equal(0f, Time.timeScale);
+	}
+
+	[Fact]
 	public void LosingShowsGameOverSavesNoAccuracyAndTheResultButtonsLeave()
 	{
 		Play(8, 1, "hard");
@@ -161,7 +178,7 @@ public class BattleTests
 	{
 		Play(1, 3, "easy");
 		Fight(() => TestGame.Find("BossQuiz_TimeCounter") != null, 90);
-		string screen = TestGame.Run("screen");
+		string screen = TestGame.Run("wait 0.1", "screen");
 		Assert.Contains("BossQuiz_TimeCounter sprite=\"ikkiuchi_count9\"", screen);
 		Assert.Matches("Label_Question2 text=\"問題:Question 1-\\d+\"", screen);
 		Assert.Contains("playing=BGM_04_OneOnOne", screen);
@@ -216,10 +233,50 @@ public class BattleTests
 		for (int i = 0; i < 3; i++) enemies[i].transform.SetLocalPositionX(foes[i]);
 		Engine.Frame();
 		Quiz.StopMotionAllCharacter();
-		Quiz.GetComponent<AttackController>().PlayerAttack();
+		AttackController attack = Quiz.GetComponent<AttackController>();
+		attack.PlayerAttack();
+		attack.StartCoroutine(attack.EnemyAttack());	// an enemy attack begun before the hit lands leaves it as it was
 		TestGame.Run("wait 1");
 		// Player0 (atk 22) reaches all three bands, Player1 (24) two, Player2 (26) the nearest; Player3 and 4 none.
 		Assert.Equal(new[] { 0f, 60 - 46, 60 - 22 }, enemies.Select(e => e.GetComponent<EnemyMotionController>().GetHP()).ToArray());
+	}
+
+	[Fact]
+	public void AlliesAtZeroHPAreNotCountedWhereverTheyStand()
+	{
+		Play(1, 1, "easy");
+		foreach (int i in new[] { 3, 4 })	// the last two: one right after another that is dropped
+			TestGame.Find("Player" + i).GetComponent<PlayerMotionController>().SetData(i + 1, "0" + (i + 1), 0, 10);
+		CharaController chara = Of<CharaController>("Panel_Character");
+		chara.ChangePleyerPosNum();
+		Assert.Equal(3, chara.GetPlayerNum());
+	}
+
+	[Fact]
+	public void AllyStatesAreFoundByNumberWhenTheDataRowsAreOutOfOrder()
+	{
+		Play(1, 1, "easy");
+		FieldInfo root = typeof(Engine).GetNestedType("Views", BindingFlags.NonPublic).GetField("root", BindingFlags.NonPublic | BindingFlags.Static);
+		string game = (string)root.GetValue(null), copy = Directory.CreateTempSubdirectory().FullName;
+		foreach (string f in Directory.GetFiles(Path.Combine(game, "Resources"), "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(copy, Path.GetRelativePath(game, f));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(f, to);
+		}
+		string states = Path.Combine(copy, "Resources", "textdata", "CharacterStates.txt");
+		string[] rows = File.ReadAllLines(states);
+		(rows[2], rows[3]) = (rows[3], rows[2]);	// characters 2 and 3 change places
+		File.WriteAllLines(states, rows);
+		root.SetValue(null, copy);
+		try
+		{
+			StatusLoader loader = Of<StatusLoader>("GamePart");
+			loader.StartCoroutine(loader.StatusLoad(DataTable.Instance));
+		}
+		finally { root.SetValue(null, game); Directory.Delete(copy, true); }
+		Assert.Equal(new[] { 110f, 120, 130 }, DataTable.Instance.playerstatelist.Take(3).Select(s => s.hp));
+		Assert.Equal(650f, DataTable.Instance.playerbasehp);
 	}
 
 	[Fact]

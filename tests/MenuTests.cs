@@ -83,6 +83,16 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void ATapWhileATabSlidesAwayLeavesTheMenuWorking()
+	{
+		Open();
+		TestGame.Run("tap menuBtnOption", "wait 1", "key Escape", "wait 0.1", "tap menuBtnHelp", "wait 2");
+		Assert.Null(TestGame.Find("PanelOption(Clone)"));
+		TestGame.Run("tap menuBtnHelp", "wait 1");
+		Assert.NotNull(TestGame.Find("PanelHelp(Clone)"));
+	}
+
+	[Fact]
 	public void ANextPanelNamedStageSelectOpensTheStageTabOnce()
 	{
 		Open(before: () => NextPanel("StageSelect"));

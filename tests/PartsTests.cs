@@ -10,7 +10,7 @@ using Xunit;
 
 public class PartsTests
 {
-	const string Root = "http://portal.example";
+	const string Root = "https://portal.example";
 	static GlobalGameData.PrefsScoreData Score(int s) { return new GlobalGameData.PrefsScoreData(s); }
 	// The values of GlobalGameData's key constants whose names match the pattern.
 	static string[] Keys(string pattern) => typeof(GlobalGameData).GetFields()
@@ -181,7 +181,7 @@ public class PartsTests
 	[InlineData(NetworkUtility.TypeURL.URL_Support, "http://faq.example/contact/faq_list/1408")]
 	public void GetUrlBuildsEveryPortalAddress(NetworkUtility.TypeURL type, string url)
 	{
-		NetworkUtility.ConvertResponseToLinkUrl_Setup("{\"url\":\"" + Root + "\"}");
+		typeof(NetworkUtility).TypeInitializer.Invoke(null, null);	// the root the game starts with: https, as the ids go in headers
 		Assert.Equal(url, NetworkUtility.GetURL(type));
 	}
 
@@ -197,7 +197,7 @@ public class PartsTests
 			Assert.Equal("http://other.example" + score, NetworkUtility.GetURL(NetworkUtility.TypeURL.URL_GameScoreSend));
 			// a root that is not http: the terms fall back to their own absolute address
 			NetworkUtility.ConvertResponseToLinkUrl_Setup("{\"url\":\"other.example\"}");
-			Assert.Equal(Root + "/terms/terms_list.php?id=26", NetworkUtility.GetURL(NetworkUtility.TypeURL.URL_UserPolicy));
+			Assert.Equal("http://portal.example/terms/terms_list.php?id=26", NetworkUtility.GetURL(NetworkUtility.TypeURL.URL_UserPolicy));
 		}
 		finally { NetworkUtility.ConvertResponseToLinkUrl_Setup("{\"url\":\"" + Root + "\"}"); }
 	}
@@ -424,6 +424,19 @@ public class PartsTests
 		string screen = TestGame.Run("resume", "wait 1.1", "screen");
 		Assert.Contains("playing=BGM_00_Title_Loop", screen);
 		Assert.DoesNotContain("playing=BGM_00_Title_Intro", screen);
+	}
+
+	[Fact]
+	public void PlainMusicStopsTheIntroAndTheIntroCanStartAgain()
+	{
+		BootWithTitleMusic();
+		AudioManager audio = AudioManager.instance;
+		audio.StartCoroutine(audio.BGMPlay(AudioManager.BGMTYPE.BGM_03_Endress_Loop));
+		string screen = TestGame.Run("wait 0.1", "screen");
+		Assert.Contains("playing=BGM_03_Endress_Loop", screen);
+		Assert.DoesNotContain("playing=BGM_00_Title_Intro", screen);
+		audio.StartCoroutine(audio.LoopPointBGMPlay(AudioManager.BGMTYPE.BGM_00_Title_Intro, AudioManager.BGMTYPE.BGM_00_Title_Loop));
+		Assert.Contains("playing=BGM_00_Title_Intro", TestGame.Run("wait 0.1", "screen"));
 	}
 
 	[Fact]

@@ -45,7 +45,7 @@ public class PortalTests : IDisposable
 	{
 		TestGame.Boot();
 		Assert.Contains("PanelAgreeDialog", TestGame.Run("wait 7", "screen"));
-		Assert.Contains("OpenURL http://portal.example/terms/terms_list.php?id=26", TestGame.Run("tap btnPolicy"));
+		Assert.Contains("OpenURL https://portal.example/terms/terms_list.php?id=26", TestGame.Run("tap btnPolicy"));
 		Assert.Contains("LoadLevel Title", TestGame.Run("tap btnAgree"));
 		Assert.Equal(1, GlobalGameData.LoadIsAgreed());
 	}
@@ -66,7 +66,7 @@ public class PortalTests : IDisposable
 		Assert.Contains("panel_AdMob\n        button_AdMob", screen.Replace("\r", ""));
 		Assert.Contains("OpenURL " + Portal.PortalServer.AdUrl, TestGame.Run("tap button_AdMob"));
 		Assert.Contains("OpenURL http://faq.example/contact/faq_list/1408", TestGame.Run("tap titleBtnSupport"));
-		Assert.Contains("OpenURL http://portal.example/terms/terms_list.php?id=26", TestGame.Run("tap titleBtnPolicy"));
+		Assert.Contains("OpenURL https://portal.example/terms/terms_list.php?id=26", TestGame.Run("tap titleBtnPolicy"));
 		Assert.Contains("LoadLevel MainScene", TestGame.Run("tap titleBtnTap", "wait 0.5"));
 	}
 

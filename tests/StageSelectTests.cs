@@ -1,6 +1,7 @@
 // Stage select (jobs 9, 11 and the screen half of 10): LoadStage, StageSelect and the PanelStage view, driven by
 // typed lines as the start drives them.
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -169,6 +170,24 @@ public class StageSelectTests
 	}
 
 	[Fact]
+	public void ReviewStartTimeSavedInOneLanguageIsReadInAnother()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			Open(() => { PlayerPrefs.SetInt("FirstPlay", 1); PlayerPrefs.SetInt(GlobalGameData.PREFS_INVOKER_EPISODE_SELECT_NAME, 1); });
+			Assert.NotNull(TestGame.Find("AppReview"));
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			PlayerPrefs.SetInt(GlobalGameData.PREFS_INVOKER_EPISODE_SELECT_NAME, 1);
+			TestGame.Capture(() => Engine.LoadLevelNow("StageSelect"));
+			TestGame.Run("wait 2");
+			Assert.Null(TestGame.Find("AppReview"));	// shown today, so not again for ten days
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
+	}
+
+	[Fact]
 	public void MedalBitsPickEachStageSprite()
 	{
 		Open(() => GlobalGameData.SaveStageRank("Stage1Easy", 0x60000421));
@@ -194,7 +213,7 @@ public class StageSelectTests
 	public void ArrowsPageOverLockedEpisodes()
 	{
 		Open(() => { GlobalGameData.SaveChargeGame(GlobalGameData.PREFS_CHARGE_EPISODE02, true); GlobalGameData.SaveChargeGame(GlobalGameData.PREFS_CHARGE_EPISODE04, true); });
-		TestGame.Run("tap stage1", "wait 2", "tap stage1", "wait 2", "tap panelStageDetail", "key RightArrow", "wait 2");
+		TestGame.Run("tap stage1", "wait 2", "tap stage1", "wait 2", "key RightArrow", "wait 2");	// no touch on the detail first
 		Assert.Equal("name_ep02", Sprite("Center/StageLogo"));
 		TestGame.Run("key RightArrow", "wait 2");
 		Assert.Equal("name_ep04", Sprite("Center/StageLogo"));

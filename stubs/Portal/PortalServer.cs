@@ -4,7 +4,7 @@
 // devices sent to it). The WWW stand-in sends every URL to http://PORTAL_HOST keeping path and query: routed by path.
 //
 // Path (TypeURL): request (JSON body, or query parameters) -> reply
-//   /appi/env_switch.php (URL_LinkUrl) -> {"url":"http://portal.example"}
+//   /appi/env_switch.php (URL_LinkUrl) -> {"url":"https://portal.example"}
 //   /appi/admob_info.php (URL_AdMob), /appi/game/admob_info_au.php (URL_AdMob_au)
 //       -> {"list":[{"admob_id","admob_url","admob_image_url"}]}; the image is /appi/img/admob_1.png, a small PNG
 //   /appi/game/news_info_detail.php (URL_NewsDetail): {"news_id"} -> {"title","body","url"}
@@ -45,7 +45,7 @@ namespace Portal
 		public const string AppId = "8";
 		public const int PuzzleId = 1;
 		public const int PuzzlePieces = 16;	// the game's trophies run from Trophy01 to Trophy16
-		public const string Root = "http://portal.example";
+		public const string Root = "https://portal.example";
 		public const string AdUrl = "http://ad.example/app/1";
 		public const string StoreUrl = "market://details?id=jp.co.cytalor.DORBEVAN0139";
 		const string ImagePath = "/appi/img/admob_1.png";
